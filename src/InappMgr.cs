@@ -42,6 +42,7 @@ public class InappMgr : MonoBehaviour {
 	void Start () {
     skus = new string[] { "gold_0", "gold_1", "gold_2" }; 
     string key = "YOUR_GOOGLE_PLAY_LICENSE_KEY";
+    GoogleIABManager.purchaseSucceededEvent += GetTheProduct;
     GoogleIAB.init( key );
     GoogleIAB.queryInventory( skus );
 

@@ -59,6 +59,7 @@ public class SoundMgr : MonoBehaviour {
     // Use this for initialization
     void Start()
     {
+        SoundOnOff();
 
 
     }

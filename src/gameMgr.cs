@@ -152,6 +152,11 @@ public class gameMgr : MonoBehaviour
         bg = Data.Instance.curBg;
         gun = Data.Instance.curGun.GetComponent<spineGun>();
      
+        MakePool(gg, pos.transform, 6, Data.Instance.enemy_Pool);
+        MakePool(human, pos.transform, 4, Data.Instance.human_Pool);
+        MakePool(aim, pos.transform, 6, Data.Instance.aim_Pool);
+        MakePool(hit, pos.transform, 6, Data.Instance.hit_Pool);
+        MakePool(hit, pos.transform, 6, Data.Instance.gold_Pool);
     }
 
     /// <summary>

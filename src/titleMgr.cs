@@ -187,6 +187,7 @@ public class titleMgr : MonoBehaviour {
 	}
 	
 	public void GoToTitle() {
+		StartCoroutine(GoToTitle_());
 	}
 	
 	IEnumerator GoToTitle_() {
