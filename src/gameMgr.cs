@@ -574,6 +574,7 @@ public class gameMgr : MonoBehaviour
         {
 
             Data.playerData.BestScore = score;
+            Data.Instance.SaveData();
         }
         yield return new WaitForSeconds(tempTime);
         playing.text = score.ToString();
@@ -1187,6 +1188,7 @@ public class gameMgr : MonoBehaviour
     {
         isReady = false;
         isContinue = true;
+        titleMgr.Instance.status = titleMgr.statusLevel.GAME;
         countLb.gameObject.SetActive(true);
 
         countLb.text = "3";
