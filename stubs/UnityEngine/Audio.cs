@@ -52,7 +52,6 @@ namespace UnityEngine
         {
             if (CanPlay && shot != null) { lastShot = shot; }
         }
-        public void PlayOneShot(AudioClip shot) { PlayOneShot(shot, 1f); }
 
         internal override void EnabledChanged() { if (!enabled) { playing = false; } }
     }

@@ -40,15 +40,14 @@ namespace UnityEngine
         public static Object Instantiate(Object original)
         {
             if (IsNull(original)) { throw new ArgumentException("The Object you want to instantiate is null."); }
-            if (original is GameObject go) { return go.Clone(); }
-            if (original is Component c) { return c.gameObject.Clone().components[c.gameObject.components.IndexOf(c)]; }
-            return (Object)original.MemberwiseClone();
+            if (!(original is GameObject go)) { throw new ArgumentException("Only GameObjects are instantiated here."); }
+            return go.Clone();
         }
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
             Object clone = Instantiate(original);
-            Transform t = clone is GameObject go ? go.transform : ((Component)clone).transform;
+            Transform t = ((GameObject)clone).transform;
             t.position = position;
             t.rotation = rotation;
             return clone;
@@ -67,7 +66,6 @@ namespace UnityEngine
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -140,7 +138,6 @@ namespace UnityEngine
             Collect(this, includeInactive, found);
             return found.ToArray();
         }
-        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 
         private static void Collect<T>(GameObject go, bool includeInactive, List<T> found)
         {
@@ -241,7 +238,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return go.GetComponent<T>(); }
         public Component GetComponent(Type type) { return go.GetComponent(type); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
     }
 
     public class Behaviour : Component
