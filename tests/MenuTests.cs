@@ -3,6 +3,7 @@ using GooglePlayGames;
 using UnityEngine;
 using Xunit;
 using static titleMgr.statusLevel;
+using static Session;
 
 // One test per menu job (PLAN.md 23-32) through the host's scene and input lines, with the rules
 // of issue 4 they rest on (Escape in each status, the coupon paying once).
@@ -10,8 +11,6 @@ public class MenuTests
 {
     static titleMgr T => titleMgr.Instance;
     static GameObject Top => Data.Instance.curPop;
-    static bool On(string name) => Player.Find(name).activeInHierarchy;
-    static string Text(string name) => Player.Find(name).GetComponent<UILabel>().text;
 
     // Starts a run and lets it end at the result popup; taps are played once the round is live.
     static void GameOver(params string[] taps)
@@ -34,7 +33,7 @@ public class MenuTests
         Assert.True(On("statPop"));
         Assert.False(On("titleUI"));
         Assert.Equal(new[] { "1,234", "7", "2", "77.78", "42.86" },
-            new[] { Text("bestLb"), Text("killLb"), Text("murdererLb"), Text("accuracyLb"), Text("criticalLb") });
+            new[] { Label("bestLb"), Label("killLb"), Label("murdererLb"), Label("accuracyLb"), Label("criticalLb") });
 
         Session.Do("titleMgr.CloseStat", "wait 0.5");
         Assert.Same(T.titleUI, Top);
@@ -115,7 +114,7 @@ public class MenuTests
         Assert.Equal(500, Data.playerData.Gold);
         Assert.True(Data.playerData.IsCouponUsed);
         Assert.Same(T.adsBox, Top);
-        Assert.Equal("500", Text("adsGoldLb"));
+        Assert.Equal("500", Label("adsGoldLb"));
         Assert.Equal("", input.value);
 
         Session.Do("titleMgr.AdsConfirmBtn", "wait 0.5", "titleMgr.OpenCouponBox couponInput");

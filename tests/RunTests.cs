@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 using Xunit;
 using S = titleMgr.statusLevel;
+using static Session;
 
 // Game jobs 13 to 22 (PLAN.md) through the host's scene and loop, and the rules of a run that
 // they rest on (issue 4): points, bystanders, time-out, early end, stage tables, timer refill,
@@ -15,8 +16,6 @@ public class RunTests
     static titleMgr T { get { return titleMgr.Instance; } }
     static SoundMgr Snd { get { return SoundMgr.Instance; } }
     static GameObject F(string name) { return Player.Find(name); }
-    static string Lb(string name) { return F(name).GetComponent<UILabel>().text; }
-    static bool On(string name) { return F(name).activeInHierarchy; }
     static List<GameObject> Criminals() { return Data.Instance.enemy_Pool.FindAll(g => g.activeInHierarchy); }
     static List<GameObject> Bystanders() { return Data.Instance.human_Pool.FindAll(g => g.activeInHierarchy); }
 
@@ -81,11 +80,11 @@ public class RunTests
         Assert.Equal(S.GAME, T.status);
         Assert.True(T.GameUI.activeSelf);
         Assert.False(T.titleUI.activeSelf);
-        Assert.Equal("3", Lb("countLb"));
+        Assert.Equal("3", Label("countLb"));
         Session.Do("wait 1");
-        Assert.Equal("2", Lb("countLb"));
+        Assert.Equal("2", Label("countLb"));
         Session.Do("wait 1");
-        Assert.Equal("1", Lb("countLb"));
+        Assert.Equal("1", Label("countLb"));
         Assert.False(G.isReady);
         Session.Do("wait 1.6");
         Assert.True(G.isReady);
@@ -95,9 +94,9 @@ public class RunTests
 
         UISprite timer0 = F("timer_0").GetComponent<UISprite>();
         Session.Do("tap 0 3");                 // a miss: a bullet, no point
-        Assert.Equal("6/6", Lb("bulletLb"));
+        Assert.Equal("6/6", Label("bulletLb"));
         Session.Do("wait 0.02");
-        Assert.Equal("5/6", Lb("bulletLb"));
+        Assert.Equal("5/6", Label("bulletLb"));
         Assert.True(timer0.fillAmount < 1f);
         Tap(crim[0], 0.6f);                    // head: 3
         Tap(crim[1]);                          // body: 1
@@ -105,7 +104,7 @@ public class RunTests
         Tap(crim[2]);                          // the last criminal ends the round at once
         Assert.False(G.isReady);
         Session.Do("wait 0.02");
-        Assert.Equal("2/6", Lb("bulletLb"));
+        Assert.Equal("2/6", Label("bulletLb"));
 
         Session.Do("wait 0.3");                // the shots fire
         Assert.Same(Snd.shootingClip[Data.Instance.shootingSoundNum], Snd.shooting.lastShot);
@@ -113,7 +112,7 @@ public class RunTests
         Session.Do("wait 1.5");                // deaths
         Assert.All(crim, c => Assert.StartsWith("death_", c.GetComponent<spineChar>().ANISTATE.ToString()));
         Until(() => G.isReady);                // the next stage, the timer refilled
-        Assert.Equal("5", Lb("scoreLb"));
+        Assert.Equal("5", Label("scoreLb"));
         Assert.Equal(1f, timer0.fillAmount);
         crim = Criminals();
         Assert.Equal(3, crim.Count);
@@ -144,9 +143,9 @@ public class RunTests
         Assert.False(T.disableConBtn.activeSelf);
         Assert.True(G.newRecorAni.activeSelf);
         Session.Do("wait 1");
-        Assert.Equal("9", Lb("bestScoreLb"));
-        Assert.Equal("9", Lb("runScoreLb"));
-        Assert.Equal(Data.playerData.Gold.ToString(), Lb("runGoldLb"));
+        Assert.Equal("9", Label("bestScoreLb"));
+        Assert.Equal("9", Label("runScoreLb"));
+        Assert.Equal(Data.playerData.Gold.ToString(), Label("runGoldLb"));
         Assert.Equal(9, Data.playerData.BestScore);
 
         Session.Do("titleMgr.ClickButtons storeBtnFromR", "wait 0.1");
@@ -180,19 +179,19 @@ public class RunTests
 
         Session.Do("titleMgr.ShowAds continueBtn", "wait 0.5");
         Assert.False(G.resultPop.activeSelf);
-        Assert.Equal("3", Lb("countLb"));
+        Assert.Equal("3", Label("countLb"));
         Assert.Equal(S.GAME, T.status);        // Escape waits for the run again
         Until(() => G.isReady);                // the same stage again, the score kept
         Assert.Equal(3, Criminals().Count);
         Assert.Single(Bystanders());
-        Assert.Equal("12", Lb("scoreLb"));
+        Assert.Equal("12", Label("scoreLb"));
         TimeOutToResult();
         Assert.False(T.conBtn.activeSelf);     // one continue per run
         Assert.True(T.disableConBtn.activeSelf);
 
         Session.Do("gameMgr.ClickButtons restartBtn", "wait 0.5");
         Assert.False(G.resultPop.activeSelf);
-        Assert.Equal("0", Lb("scoreLb"));
+        Assert.Equal("0", Label("scoreLb"));
         Until(() => G.isReady);                // stage 0: no bystander
         Assert.Equal(3, Criminals().Count);
         Assert.Empty(Bystanders());
@@ -217,7 +216,7 @@ public class RunTests
         Assert.Equal(6, Criminals().Count);
         Assert.Equal(4, Bystanders().Count);
         Assert.True(Data.playerData.Gold > 0);  // about one kill in ten drops gold
-        Assert.Equal(Data.playerData.Gold.ToString("n0"), Lb("goldLb"));
+        Assert.Equal(Data.playerData.Gold.ToString("n0"), Label("goldLb"));
         Session.Do("wait 1.4");
         Assert.True(G.isReady);
         Session.Do("wait 0.2");
@@ -233,7 +232,7 @@ public class RunTests
         Assert.InRange(gold, 45, 49);
         Assert.True(T.adsBox.activeSelf);
         Assert.Same(T.adsBox, Data.Instance.curPop);
-        Assert.Equal(gold.ToString(), Lb("adsGoldLb"));
+        Assert.Equal(gold.ToString(), Label("adsGoldLb"));
         Session.Do("titleMgr.AdsConfirmBtn", "wait 0.5");
         Assert.False(T.adsBox.activeSelf);
         Assert.True(T.titleUI.activeSelf);
@@ -251,7 +250,7 @@ public class RunTests
         Assert.False(T.titleUI.activeSelf);
         Assert.True(T.gunshop.activeInHierarchy);
         Assert.False(T.inappshop.activeSelf);
-        Assert.Equal("1,234", Lb("storeGoldLb"));
+        Assert.Equal("1,234", Label("storeGoldLb"));
         Assert.True(On("owned_0") && On("equipped_0"));
         Assert.False(On("buy_0"));
         Assert.True(On("buy_1"));
@@ -328,12 +327,12 @@ public class RunTests
             Assert.Equal(total[i], Data.playerData.Gold);
             Assert.True(T.getProPop.activeSelf);
             Assert.Same(T.getProPop, Data.Instance.curPop);
-            Assert.Equal(shown[i], Lb("getProGoldLb"));
+            Assert.Equal(shown[i], Label("getProGoldLb"));
             Session.Do("titleMgr.CloseGetProBox", "wait 0.5");
             Assert.False(T.getProPop.activeSelf);
             Assert.True(T.storeUI.activeSelf);
         }
-        Assert.Equal("8,700", Lb("storeGoldLb"));
+        Assert.Equal("8,700", Label("storeGoldLb"));
     }
 
     [Fact]

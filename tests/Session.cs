@@ -28,4 +28,7 @@ static class Session
     {
         foreach (string line in lines) { Player.Do(line); }
     }
+
+    public static bool On(string name) { return Player.Find(name).activeInHierarchy; }
+    public static string Label(string name) { return Player.Find(name).GetComponent<UILabel>().text; }
 }
