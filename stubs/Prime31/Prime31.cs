@@ -53,7 +53,6 @@ namespace Prime31
         internal readonly Queue<string> answers = new Queue<string>(); // null: succeeded, else the error
 
         public static event Action purchaseSucceededEvent;
-        public static event Action<string> purchaseFailedEvent;
 
         private void Update()
         {
@@ -61,7 +60,7 @@ namespace Prime31
             {
                 string error = answers.Dequeue();
                 if (error == null) { purchaseSucceededEvent?.Invoke(); }
-                else { purchaseFailedEvent?.Invoke(error); }
+                else { Debug.Log("GoogleIAB: " + error); }
             }
         }
 
@@ -69,7 +68,6 @@ namespace Prime31
         private void OnDestroy()
         {
             purchaseSucceededEvent = null;
-            purchaseFailedEvent = null;
         }
     }
 }

@@ -62,12 +62,12 @@ namespace Spine
     {
         public float Width, Height;
         public float RegionOriginalWidth, RegionOriginalHeight;
-        public float R = 1f, G = 1f, B = 1f, A = 1f; // host only (read): the colour SetColor set
-        public float[] Offset { get; } = new float[8]; // host only (read): the corners UpdateOffset set
+        private Color color = new Color(1f, 1f, 1f, 1f);
+        private readonly float[] offset = new float[8];
 
         public RegionAttachment(string name) : base(name) { } // host only
 
-        public void SetColor(Color color) { R = color.r; G = color.g; B = color.b; A = color.a; }
+        public void SetColor(Color color) { this.color = color; }
 
         // The quad's corners (x, y pairs: bottom-left, top-left, top-right, bottom-right) around
         // the attachment's centre.
@@ -75,7 +75,7 @@ namespace Spine
         {
             float x = Width / 2f, y = Height / 2f;
             float[] corners = { -x, -y, -x, y, x, y, x, -y };
-            corners.CopyTo(Offset, 0);
+            corners.CopyTo(offset, 0);
         }
     }
 

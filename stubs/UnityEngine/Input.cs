@@ -55,7 +55,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point { get; internal set; }
-        public float distance { get; internal set; }
         public Collider collider { get; internal set; }
     }
 
@@ -92,7 +91,7 @@ namespace UnityEngine
                     if (box.enabled && Enter(ray, box, out d) && d < best)
                     {
                         best = d;
-                        hitInfo = new RaycastHit { point = ray.origin + ray.direction * d, distance = d, collider = box };
+                        hitInfo = new RaycastHit { point = ray.origin + ray.direction * d, collider = box };
                     }
                 }
             }

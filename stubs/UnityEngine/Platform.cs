@@ -23,18 +23,10 @@ namespace UnityEngine
         public static void Quit() { quitRequested = true; }
     }
 
+    // No screen here: a resolution that nothing reads is not kept.
     public static class Screen
     {
-        public static int width { get; private set; }
-        public static int height { get; private set; }
-        public static bool fullScreen { get; private set; }
-
-        public static void SetResolution(int width, int height, bool fullscreen)
-        {
-            Screen.width = width;
-            Screen.height = height;
-            fullScreen = fullscreen;
-        }
+        public static void SetResolution(int width, int height, bool fullscreen) { }
     }
 
     public static class QualitySettings
@@ -123,11 +115,10 @@ namespace UnityEngine
     {
         private readonly Dictionary<string, AndroidJavaObject> handed = new Dictionary<string, AndroidJavaObject>();
 
-        public readonly string className;
         // host only: the calls made on this object, with their arguments
         public readonly List<KeyValuePair<string, object[]>> calls = new List<KeyValuePair<string, object[]>>();
 
-        public AndroidJavaObject(string className, params object[] args) { this.className = className; }
+        public AndroidJavaObject(string className, params object[] args) { }
 
         public void Call(string methodName, params object[] args)
         {

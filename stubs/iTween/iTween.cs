@@ -15,7 +15,6 @@ public class iTween : MonoBehaviour
 
     public static Hashtable Hash(params object[] args)
     {
-        if (args.Length % 2 != 0) { throw new ArgumentException("iTween.Hash needs key, value pairs"); }
         Hashtable table = new Hashtable();
         for (int i = 0; i < args.Length; i += 2) { table[args[i]] = args[i + 1]; }
         return table;
