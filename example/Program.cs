@@ -1,11 +1,13 @@
 // The host program: the Unity player's part. It loads the scene (Scene.cs), runs the frame loop
 // on the engine stand-in and takes a player's input from standard input, a line each:
 //   SCRIPT.METHOD [OBJECT]  a handler that a button calls, with the button object (by name)
+//   type OBJECT TEXT        the rest of the line typed into that UIInput
 //   tap X Y                 a touch at that screen point
 //   escape                  the back key
 //   wait SECONDS            game time passes
 //   quit                    the player leaves
-// After each line it prints what the player sees.
+// After each line it prints what the player sees. Only what a player can do is taken: the
+// handlers that the scene's buttons hold, on shown objects.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -15,6 +17,18 @@ using UnityEngine;
 
 public static class Player
 {
+    // The handlers that the scene's buttons hold; what only the store, an ad or the game calls is not here.
+    private static readonly HashSet<string> buttonHandlers = new HashSet<string>
+    {
+        "titleMgr.ClickButtons", "titleMgr.GoToRight", "titleMgr.GoToLeft", "titleMgr.ShowStat", "titleMgr.CloseStat",
+        "titleMgr.ShowOption", "titleMgr.CloseOption", "titleMgr.SoundClick", "titleMgr.ShowExit", "titleMgr.CloseExitPop",
+        "titleMgr.QuitGame", "titleMgr.SelectWeapon", "titleMgr.PurchaseItem", "titleMgr.ShowAds", "titleMgr.AdsConfirmBtn",
+        "titleMgr.InappConfirmBtn", "titleMgr.GoToLackOfMoney", "titleMgr.GoToInapp", "titleMgr.CloseLackOfPop",
+        "titleMgr.OpenHomePop", "titleMgr.CloseHomePop", "titleMgr.GoToTitleFromGoHomeBtn", "titleMgr.OpenCouponBox",
+        "titleMgr.CouponSubmit", "titleMgr.CloseCouponBox", "titleMgr.CloseGetProBox", "titleMgr.GoToGoogle",
+        "titleMgr.GoToTitle", "gameMgr.ClickButtons",
+    };
+
     /// <summary>Loads the scene and runs its first frame.</summary>
     public static void Start()
     {
@@ -42,6 +56,12 @@ public static class Player
             case "wait":
                 Host.Run(Number(words[1]));
                 break;
+            case "type":
+                // The rest of the line after the object's name, as the keyboard gives it.
+                string typed = line.TrimStart().Substring(4).TrimStart();
+                typed = typed.Length > words[1].Length ? typed.Substring(words[1].Length + 1) : "";
+                Shown(words[1]).GetComponent<UIInput>().value = typed;
+                break;
             default:
                 Call(words[0], words.Length > 1 ? words[1] : null);
                 break;
@@ -51,19 +71,29 @@ public static class Player
 
     private static float Number(string word) { return float.Parse(word, CultureInfo.InvariantCulture); }
 
-    // Calls SCRIPT.METHOD on the scene's script of that class, as a button's onClick does.
+    // Calls SCRIPT.METHOD on the scene's script of that class, as a button's onClick does: with
+    // the shown object given, or none.
     private static void Call(string handler, string objectName)
     {
+        if (!buttonHandlers.Contains(handler)) { throw new ArgumentException("no button calls " + handler); }
+        GameObject go = objectName == null ? null : Shown(objectName);
         string[] parts = handler.Split('.');
         foreach (MonoBehaviour script in All<MonoBehaviour>())
         {
             if (script.GetType().Name != parts[0]) { continue; }
-            MethodInfo method = script.GetType().GetMethod(parts[parts.Length - 1]);
-            if (method == null) { break; }
-            method.Invoke(script, method.GetParameters().Length == 0 ? null : new object[] { Find(objectName) });
+            MethodInfo method = script.GetType().GetMethod(parts[1]);
+            method.Invoke(script, method.GetParameters().Length == 0 ? null : new object[] { go });
             return;
         }
-        throw new ArgumentException("no handler " + handler);
+        throw new ArgumentException("no script " + parts[0]);
+    }
+
+    // A player reaches only a shown object: a hidden button can't be clicked.
+    private static GameObject Shown(string name)
+    {
+        GameObject go = Find(name);
+        if (!go.activeInHierarchy) { throw new ArgumentException(name + " is not shown"); }
+        return go;
     }
 
     /// <summary>The scene's object of that name, active or not.</summary>

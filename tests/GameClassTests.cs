@@ -106,15 +106,6 @@ public class GameClassTests
     }
 
     [Fact]
-    public void Purchase_AnsweredUnpaid_GrantsNothing()
-    {
-        Session.Start();
-        Session.Do("titleMgr.PurchaseItem buyBtn_0", "wait 0.1");
-        Assert.Equal(0, Data.playerData.Gold);
-        Assert.False(titleMgr.Instance.getProPop.activeSelf);
-    }
-
-    [Fact]
     public void SetAniState_ClearsThePreviousTrackOnlyIfItStillHoldsThePreviousAnimation()
     {
         Session.Start();

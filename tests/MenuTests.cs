@@ -93,13 +93,12 @@ public class MenuTests
         Session.Start();
         UIInput input = Player.Find("couponInput").GetComponent<UIInput>();
         Assert.Null(Data.Instance.couponStr);
-        foreach (string code in new[] { "WRONG", "" })
+        foreach (string code in new[] { "type couponInput WRONG", "type couponInput" })
         {
-            Session.Do("titleMgr.OpenCouponBox couponInput", "wait 0.1");
+            Session.Do("titleMgr.OpenCouponBox", "wait 0.1");
             Assert.Same(T.couponPop, Top);
             Assert.False(On("titleUI"));
-            input.value = code;
-            Session.Do("titleMgr.CouponSubmit couponInput", "wait 0.5");
+            Session.Do(code, "titleMgr.CouponSubmit couponInput", "wait 0.5");
             Assert.Same(T.titleUI, Top);
             Assert.True(On("titleUI"));
             Assert.False(On("couponPop"));
@@ -107,19 +106,15 @@ public class MenuTests
             Assert.Equal(0, Data.playerData.Gold);
         }
 
-        Data.Instance.couponStr = "HIGHNOON";
-        Session.Do("titleMgr.OpenCouponBox couponInput");
-        input.value = "HIGHNOON";
-        Session.Do("titleMgr.CouponSubmit couponInput", "wait 0.5");
+        Data.Instance.couponStr = "HIGH NOON";
+        Session.Do("titleMgr.OpenCouponBox", "type couponInput HIGH NOON", "titleMgr.CouponSubmit couponInput", "wait 0.5");
         Assert.Equal(500, Data.playerData.Gold);
         Assert.True(Data.playerData.IsCouponUsed);
         Assert.Same(T.adsBox, Top);
         Assert.Equal("500", Label("adsGoldLb"));
         Assert.Equal("", input.value);
 
-        Session.Do("titleMgr.AdsConfirmBtn", "wait 0.5", "titleMgr.OpenCouponBox couponInput");
-        input.value = "HIGHNOON";
-        Session.Do("titleMgr.CouponSubmit couponInput", "wait 0.5");
+        Session.Do("titleMgr.AdsConfirmBtn", "wait 0.5", "titleMgr.OpenCouponBox", "type couponInput HIGH NOON", "titleMgr.CouponSubmit couponInput", "wait 0.5");
         Assert.Equal(500, Data.playerData.Gold);
         Assert.Same(T.titleUI, Top);
     }

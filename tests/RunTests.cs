@@ -336,6 +336,21 @@ public class RunTests
     }
 
     [Fact]
+    public void Host_RefusesWhatOnlyTheStoreAnAdOrTheGameCalls_AndHiddenButtons()
+    {
+        Session.Start();
+        foreach (string line in new[] { "InappMgr.GetTheProduct", "titleMgr.GetReward", "gameMgr.StartContinueBtn", "titleMgr.ShowAds continueBtn", "titleMgr.SelectWeapon selectBtn_3" })
+        {
+            Assert.Throws<ArgumentException>(() => Player.Do(line));
+        }
+        Session.Do("wait 0.5");
+        Assert.Equal(0, Data.playerData.Gold);
+        Assert.Equal(0, Data.playerData.EqipGun);
+        Assert.Equal(S.TITLE, T.status);       // no continue
+        Assert.False(T.GameUI.activeSelf);
+    }
+
+    [Fact]
     public void LackOfGold_Popup_ThenToInappTab()
     {
         Session.Start();
