@@ -4,8 +4,9 @@ using UnityEngine.Advertisements;
 using Xunit;
 using ANI = Spine.spineObj.ANIMATIONSTATE;
 
-// The project's own classes (issue 3 "Tests"): Data, AdMgr, the unpaid purchase, and the Spine
-// sprites (spineObj, spineHit, spineGun; job 12), through the scene the host loads.
+// The project's own classes through the scene the host loads: Data (saving, ranking figures,
+// gun, map and sound choice, random mode), AdMgr's reward, and the Spine sprites (tracks, time
+// scale, tint, transform, sorting, slots; spineHit and spineGun hiding when done).
 public class GameClassTests
 {
     [Fact]

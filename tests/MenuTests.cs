@@ -5,8 +5,9 @@ using Xunit;
 using static titleMgr.statusLevel;
 using static Session;
 
-// One test per menu job (PLAN.md 23-32) through the host's scene and input lines, with the rules
-// of issue 4 they rest on (Escape in each status, the coupon paying once).
+// The menus through the host's scene and input lines: stats, options and sound, ranking, coupon
+// box (paying once), exit and quit, Escape in each status, home popup, rate link, camera shake,
+// and saved data across a restart.
 public class MenuTests
 {
     static titleMgr T => titleMgr.Instance;
@@ -25,10 +26,12 @@ public class MenuTests
     public void StatsPopup_ShowsRankingFiguresAndCloses()
     {
         Session.Start();
+        CultureInfo culture = CultureInfo.CurrentCulture;
         CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         var p = Data.playerData;
         p.BestScore = 1234; p.R_kill = 7; p.R_shot = 9; p.R_head = 3; p.R_muderer = 2;
         Session.Do("titleMgr.ShowStat", "wait 0.1");
+        CultureInfo.CurrentCulture = culture;   // the labels are written
         Assert.Same(T.statPop, Top);
         Assert.True(On("statPop"));
         Assert.False(On("titleUI"));

@@ -7,9 +7,10 @@ using Xunit;
 using S = titleMgr.statusLevel;
 using static Session;
 
-// Game jobs 13 to 22 (PLAN.md) through the host's scene and loop, and the rules of a run that
-// they rest on (issue 4): points, bystanders, time-out, early end, stage tables, timer refill,
-// one continue per run.
+// A run and the store through the host's scene and loop: start, count, shots, points, bystanders,
+// time-out, early end, stage tables, timer refill, results, one continue per run, restart, the
+// gold ad, store tabs and arrows, weapons, purchases, the lack-of-gold popup, and what the host
+// refuses (handlers no button holds, hidden buttons).
 public class RunTests
 {
     static gameMgr G { get { return gameMgr.Instance; } }
