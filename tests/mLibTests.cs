@@ -8,7 +8,9 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// One test per mLib job (PLAN.md 1-11), with the rules each job rests on.
+// mLib: byte buffers, text to number, shared JSON data and timer, object lookup, layers and
+// sorting, loading from Resources, the Android navigation bar, object pools, the audio
+// controller and the scene controller singleton, with the rules each rests on.
 public class mLibTests
 {
     public mLibTests() { Host.Clear(); }   // a fresh scene, so the singletons are made anew
