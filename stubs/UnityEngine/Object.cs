@@ -51,7 +51,6 @@ namespace UnityEngine
             t.rotation = rotation;
             return clone;
         }
-
     }
 
     public sealed class GameObject : Object
