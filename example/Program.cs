@@ -64,6 +64,7 @@ public static class Player
                 break;
             default:
                 Call(words[0], words.Length > 1 ? words[1] : null);
+                Host.Frame();
                 break;
         }
         return !Application.quitRequested;

@@ -98,7 +98,7 @@ public class MenuTests
         Assert.Null(Data.Instance.couponStr);
         foreach (string code in new[] { "type couponInput WRONG", "type couponInput" })
         {
-            Session.Do("titleMgr.OpenCouponBox", "wait 0.1");
+            Session.Do("titleMgr.OpenCouponBox");
             Assert.Same(T.couponPop, Top);
             Assert.False(On("titleUI"));
             Session.Do(code, "titleMgr.CouponSubmit couponInput", "wait 0.5");
