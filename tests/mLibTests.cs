@@ -179,7 +179,7 @@ public class mLibTests
     public void AudioCtrl_PlaysPausesResumesStops_AndIgnoresUnloadedNames()
     {
         Resources.Register("sound/bgm/title", new AudioClip("title", 60f));
-        Resources.Register("sound/eff/shot", new AudioClip("shot", 1f));
+        Resources.Register("sound/eff/ctrl/shot", new AudioClip("shot", 1f));   // indexed sources load from the control folder
         audioCtrl audio = audioCtrl.Instance;
         Assert.True(audio.loadBgm("title"));
         Assert.True(audio.loadEffSnd("shot", 3));

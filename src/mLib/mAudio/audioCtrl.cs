@@ -135,7 +135,7 @@ namespace mLib.mAudio
             {
                 // The clip is set before Add, so a repeated name still replaces the clip at nIndex
                 // before Add throws.
-                CTRLEFFSNDPLAYER[nIndex].clip = Lib.loadSndToAudioClip(strEffSndPath + strPath);
+                CTRLEFFSNDPLAYER[nIndex].clip = Lib.loadSndToAudioClip(strCtrlEffSndPath + strPath);
                 dic_CtrlEffSnd.Add(strPath, nIndex);
                 return true;
             }
