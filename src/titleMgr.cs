@@ -268,7 +268,7 @@ public class titleMgr : MonoBehaviour {
 					Data.Instance.curPop = gameMgr.Instance.resultPop;
 				}
 			
-				StartCoroutine (CloseCPopup (option, titleUI, option.transform.GetChild (0).gameObject));
+				StartCoroutine (CloseCPopup (option, status == statusLevel.TITLE ? titleUI : GameUI, option.transform.GetChild (0).gameObject));
 				
 				break;
 

@@ -72,6 +72,12 @@ public class MenuTests
         Session.Do("titleMgr.ClickButtons option_closeBtn", "wait 0.5");
         Assert.Same(T.titleUI, Top);
         Assert.False(On("option"));
+
+        GameOver();                                          // at the results it closes back to them
+        Session.Do("titleMgr.ShowOption", "wait 0.1", "titleMgr.ClickButtons option_closeBtn", "wait 0.5");
+        Assert.Same(gameMgr.Instance.resultPop, Top);
+        Assert.True(On("resultPop"));
+        Assert.False(On("titleUI") || On("option"));
     }
 
     [Fact]
