@@ -69,28 +69,24 @@ public class LeaderBoardMgr : MonoBehaviour {
         long r_Critical = (long)Data.playerData.R_Critical;
         Social.ReportScore (bestScore, "LEADERBOARD_BEST_SCORE_ID", (bool success) => {
             if(success){
-                Social.ShowLeaderboardUI ();
             }else{
             }
         });
 
         Social.ReportScore (r_kill, "LEADERBOARD_KILLER_ID", (bool success) => {
             if(success){
-                Social.ShowLeaderboardUI ();
             }else{
             }
         });
 
         Social.ReportScore (r_muderer, "LEADERBOARD_ASSASSIN_ID", (bool success) => {
             if(success){
-                Social.ShowLeaderboardUI ();
             }else{
             }
         });
 
         Social.ReportScore (r_Accuracy, "LEADERBOARD_SNIPER_ID", (bool success) => {
             if(success){
-                Social.ShowLeaderboardUI ();
             }else{
             }
         });
