@@ -38,6 +38,7 @@ public class gameMgr : MonoBehaviour
     private int enemyName;
     private List<int> posList;
     private List<int> deadList;
+    private List<int> deadShotList;
     private List<int> humanDeadList;
     private int hitcount;
 
@@ -142,6 +143,7 @@ public class gameMgr : MonoBehaviour
         aimObject = new List<GameObject>();
         posList = new List<int>();
         deadList = new List<int>();
+        deadShotList = new List<int>();
         humanDeadList = new List<int>();
         enemyAniName = new Dictionary<int, int>();
         humanAniName = new Dictionary<int, int>();
@@ -204,6 +206,7 @@ public class gameMgr : MonoBehaviour
                     // The first hit on a criminal counts as a kill: body hits are worth 1 point
                     // and head hits 3.
                     deadList.Add(Convert.ToInt32(obj.name));
+                    deadShotList.Add(headShotCounter);
                     shootingCount++;
                     score++;
 
@@ -257,6 +260,7 @@ public class gameMgr : MonoBehaviour
                 {
                     hitcount++;
                     deadList.Add(Convert.ToInt32(obj.transform.parent.name));
+                    deadShotList.Add(headShotCounter);
                     shootingCount++;
                     score += 3;
 
@@ -350,7 +354,7 @@ public class gameMgr : MonoBehaviour
             // Refills at initialTime units per second. Starting from zero, a 2 s timer is full
             // again after about 1 s.
             limitedTime += Time.deltaTime * initialTime;
-            timer[0].fillAmount = limitedTime;
+            timer[0].fillAmount = limitedTime / initialTime;
             if (limitedTime >= initialTime)
             {
                 timer[0].fillAmount = 1f;
@@ -424,14 +428,14 @@ public class gameMgr : MonoBehaviour
     }
 
     /// <summary>
-    /// Animates the score from the value the label shows now up to the new score. The gold label's
-    /// text has its thousands separators stripped before it is parsed.
+    /// Animates the score from the value the label shows now up to the new score. The score and
+    /// gold labels' texts have their thousands separators stripped before they are parsed.
     /// </summary>
     void MiddleOfGameWriteInitialData()
     {
         string str = goldLb.text;
         string tttNum = System.Text.RegularExpressions.Regex.Replace(str, @"\D", string.Empty);
-        int scoStart = Convert.ToInt32(scoreLb.text.ToString());
+        int scoStart = Convert.ToInt32(System.Text.RegularExpressions.Regex.Replace(scoreLb.text, @"\D", string.Empty));
         int sumStart = Convert.ToInt32(tttNum.ToString()); 
         StartCoroutine(MiddleAnimationText(scoStart, score, scoreLb));
         goldLb.text = string.Format("{0:n0}", Data.playerData.Gold);
@@ -612,6 +616,7 @@ public class gameMgr : MonoBehaviour
         }
         for (int i = 0; i < Data.Instance.human_Pool.Count; i++)
         {
+            Data.Instance.human_Pool[i].gameObject.SetActive(false);
             Data.Instance.human_Pool[i].GetComponent<BoxCollider>().enabled = true;
         }
 
@@ -621,6 +626,7 @@ public class gameMgr : MonoBehaviour
         }
         enemyList.Clear();
         deadList.Clear();
+        deadShotList.Clear();
         aimList.Clear();
         enemyAniName.Clear();
         humanAniName.Clear();
@@ -675,6 +681,7 @@ public class gameMgr : MonoBehaviour
         enemyAniName.Clear();
         enemyList.Clear();
         deadList.Clear();
+        deadShotList.Clear();
         aimList.Clear();
         humanDeadList.Clear();
         humanAniName.Clear();
@@ -961,7 +968,7 @@ public class gameMgr : MonoBehaviour
                             tempG.transform.position = enemyList[j].transform.position;
                             tempG.GetComponent<spineHit>().setAniState(spineObj.ANIMATIONSTATE.idle_0, 0f, false);
                             SoundMgr.Instance.StartSound(4, 1f);
-                            if (headShotDic[i] == 0)
+                            if (headShotDic[deadShotList[i]] == 0)
                             {
                                 Data.playerData.Gold = Data.playerData.Gold + 1;
                             }
