@@ -85,12 +85,11 @@ public class gameMgr : MonoBehaviour
     private StringBuilder str;
     private bool isContinue;
     private bool isHumanKilled;
+    private static gameMgr mine = null;
     /// <summary>
     /// Returns the scene's "_gameMgr" object if there is one, or else creates it, so callers always
     /// get a gameMgr.
     /// </summary>
-    private static Dictionary<string, int> ho;
-    private static gameMgr mine = null;
     public static gameMgr Instance
     {
         get

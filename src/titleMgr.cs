@@ -77,7 +77,6 @@ public class titleMgr : MonoBehaviour {
 	public GameObject getProPop;
 	public GameObject couponPop;
 	public string curAdBtnName;
-	static private Dictionary<string, int>	hq;
 
 	//	Singleton
 	public static titleMgr Instance {
