@@ -339,7 +339,7 @@ namespace Spine
         /// </summary>
         public void setSortingOrder(GameObject parentObj)
         {
-            Renderer ren = ((Component)this.script_SR).GetComponent<Renderer>();
+            Renderer ren = script_SR.GetComponent<Renderer>();
             ren.sortingOrder = mLib.Lib.getSortingOrder(parentObj) + 1;
         }
 
