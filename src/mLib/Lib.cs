@@ -106,7 +106,7 @@ namespace mLib
         /// </summary>
         public static void setInt32Len( this byte[] buffer, int nData, ref int nPos )
         {      
-            for( int i = 0; i < 4; i++ )
+            for( int i = 0; i < SIZE_INT; i++ )
             {
                 buffer[nPos] = (byte)( ( nData >> ( i << 3 ) ) & 0xFF );              
                 ++nPos;
@@ -121,7 +121,7 @@ namespace mLib
         {
             int nRet = 0;
 
-            for( int i = 0; i < 4; i++ )
+            for( int i = 0; i < SIZE_INT; i++ )
             {
                 nRet += ( buffer[nPos] & 0xFF ) << ( ( i << 3 ) & 0x1F );
                 ++nPos;
