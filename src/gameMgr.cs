@@ -542,7 +542,6 @@ public class gameMgr : MonoBehaviour
     IEnumerator OverBestAnimationText(int startNum, int changePoint, int endNum, UILabel playing, UILabel bestSco)
     {
         SoundMgr.Instance.ScoreSound();
-        float checkTime = 0f;
         float tempTime = (endNum - startNum) * 0.000000002f;
         if (endNum > 20)
         {
@@ -562,12 +561,10 @@ public class gameMgr : MonoBehaviour
             playing.text = startNum.ToString();
             bestSco.text = startNum.ToString();
             yield return new WaitForSeconds(0.000000001f);
-            checkTime = checkTime + 0.000000001f;
             
             playing.fontSize = playing.fontSize - 10;
             bestSco.fontSize = bestSco.fontSize - 10;
             yield return new WaitForSeconds(0.000000001f);
-            checkTime = checkTime + 0.000000001f;
             playing.text = " ".ToString();
             bestSco.text = " ".ToString();
             startNum = startNum + 1;
@@ -1155,7 +1152,6 @@ public class gameMgr : MonoBehaviour
     public IEnumerator GoToThe(GameObject openObj, GameObject moveObj)
     {
         Vector3 tt = new Vector3(0f, 0f, 0f);
-        Vector3 tt1 = new Vector3(0f, -3f, 0f);
         openObj.gameObject.SetActive(true);
         iTween.MoveTo(moveObj, iTween.Hash("position", tt, "easetype", iTween.EaseType.easeInOutBack, "time", 0.5f));
         yield return new WaitForSeconds(0.0f);

@@ -417,12 +417,10 @@ public class titleMgr : MonoBehaviour {
 	
 
 	/// <summary>
-	/// Shows openObj and slides moveObj in, then turns closingObj off a frame later. tt1 is never
-	/// used here.
+	/// Shows openObj and slides moveObj in, then turns closingObj off a frame later.
 	/// </summary>
 	IEnumerator GoToThe(GameObject closingObj, GameObject openObj, GameObject moveObj) {
 		Vector3 tt = new Vector3(0, 0, 0);
-		Vector3 tt1 = new Vector3(0, -2, 0);
 		openObj.gameObject.SetActive(true);
 		iTween.MoveTo (moveObj, iTween.Hash ("position", tt, "easetype", iTween.EaseType.easeOutQuad, "time", 0.5f));
 		yield return new WaitForSeconds(0f);
@@ -430,7 +428,6 @@ public class titleMgr : MonoBehaviour {
 	}
 	IEnumerator GoToTheOnePopup(GameObject openObj, GameObject moveObj) {
 		Vector3 tt = new Vector3(0, 0, 0);
-		Vector3 tt1 = new Vector3(0, -2, 0);
 		openObj.gameObject.SetActive(true);
 		iTween.MoveTo (moveObj, iTween.Hash ("position", tt, "easetype", iTween.EaseType.easeOutQuad, "time", 0.5f));
 		yield return new WaitForSeconds(0f);
