@@ -375,7 +375,7 @@ public class gameMgr : MonoBehaviour
                     {
                         tt = hit.point;
                         hitObj = hit.collider.gameObject;
-                        hitTagName = hit.collider.tag.ToString();
+                        hitTagName = hit.collider.tag;
                         if (t.phase == TouchPhase.Began)
                         {
                             ActionTouch(hitTagName, hitObj, tt, 0);
@@ -435,7 +435,7 @@ public class gameMgr : MonoBehaviour
         string str = goldLb.text;
         string tttNum = System.Text.RegularExpressions.Regex.Replace(str, @"\D", string.Empty);
         int scoStart = Convert.ToInt32(System.Text.RegularExpressions.Regex.Replace(scoreLb.text, @"\D", string.Empty));
-        int sumStart = Convert.ToInt32(tttNum.ToString()); 
+        int sumStart = Convert.ToInt32(tttNum); 
         StartCoroutine(MiddleAnimationText(scoStart, score, scoreLb));
         goldLb.text = string.Format("{0:n0}", Data.playerData.Gold);
     }
@@ -454,7 +454,7 @@ public class gameMgr : MonoBehaviour
             yield return new WaitForSeconds(0.000000001f);
             go.fontSize = go.fontSize - 10;
             yield return new WaitForSeconds(0.000000001f);
-            go.text = " ".ToString();
+            go.text = " ";
             startNum = startNum + 1;
             i++;
         }
@@ -471,7 +471,7 @@ public class gameMgr : MonoBehaviour
 
         string str = goldLb.text;
         string tttNum = System.Text.RegularExpressions.Regex.Replace(str, @"\D", string.Empty);
-        int sumStart = Convert.ToInt32(tttNum.ToString());
+        int sumStart = Convert.ToInt32(tttNum);
 
         if (score > 0)
         {
@@ -526,7 +526,7 @@ public class gameMgr : MonoBehaviour
             yield return new WaitForSeconds(0.000000001f);
             go.fontSize = go.fontSize - 10;
             yield return new WaitForSeconds(0.000000001f);
-            go.text = " ".ToString();
+            go.text = " ";
             startNum = startNum + 1;
             i++;
         }
@@ -565,8 +565,8 @@ public class gameMgr : MonoBehaviour
             playing.fontSize = playing.fontSize - 10;
             bestSco.fontSize = bestSco.fontSize - 10;
             yield return new WaitForSeconds(0.000000001f);
-            playing.text = " ".ToString();
-            bestSco.text = " ".ToString();
+            playing.text = " ";
+            bestSco.text = " ";
             startNum = startNum + 1;
             i++;
         }
@@ -950,7 +950,7 @@ public class gameMgr : MonoBehaviour
                     if (Convert.ToInt32(enemyList[j].gameObject.name) == deadList[i])
                     {
                         string temp = "death_" + enemyAniName[Convert.ToInt32(enemyList[j].gameObject.name)].ToString();
-                        spineObj.ANIMATIONSTATE stateAni = (spineObj.ANIMATIONSTATE)Enum.Parse(typeof(spineObj.ANIMATIONSTATE), temp.ToString());
+                        spineObj.ANIMATIONSTATE stateAni = (spineObj.ANIMATIONSTATE)Enum.Parse(typeof(spineObj.ANIMATIONSTATE), temp);
                         enemyList[j].GetComponent<spineChar>().setAniState(stateAni, 0f
                             , false);
 
@@ -989,7 +989,7 @@ public class gameMgr : MonoBehaviour
                     {
                         this.str.Length = 0;
                         string temp = "atk_" + enemyAniName[Convert.ToInt32(enemyList[i].gameObject.name)].ToString();
-                        spineObj.ANIMATIONSTATE stateAni = (spineObj.ANIMATIONSTATE)Enum.Parse(typeof(spineObj.ANIMATIONSTATE), temp.ToString());
+                        spineObj.ANIMATIONSTATE stateAni = (spineObj.ANIMATIONSTATE)Enum.Parse(typeof(spineObj.ANIMATIONSTATE), temp);
                         enemyList[i].GetComponent<spineChar>().setAniState(stateAni, 0f, false);
 
                         isGameOver = true;
@@ -1006,7 +1006,7 @@ public class gameMgr : MonoBehaviour
             {
                 isGameOver = true;
                 string temp = "atk_" + enemyAniName[Convert.ToInt32(enemyList[i].gameObject.name)].ToString();
-                spineObj.ANIMATIONSTATE stateAni = (spineObj.ANIMATIONSTATE)Enum.Parse(typeof(spineObj.ANIMATIONSTATE), temp.ToString());
+                spineObj.ANIMATIONSTATE stateAni = (spineObj.ANIMATIONSTATE)Enum.Parse(typeof(spineObj.ANIMATIONSTATE), temp);
                 enemyList[i].GetComponent<spineChar>().setAniState(stateAni, 0f, false);
             }
         }
@@ -1071,19 +1071,19 @@ public class gameMgr : MonoBehaviour
         SoundMgr.Instance.StartSound(5, 1f);
         countLb.text = "3";
         yield return new WaitForSeconds(0.8f);
-        countLb.text = "".ToString();
+        countLb.text = "";
         yield return new WaitForSeconds(0.2f);
 
         countLb.text = "2";
         SoundMgr.Instance.StartSound(5, 1f);
         yield return new WaitForSeconds(0.8f);
-        countLb.text = "".ToString();
+        countLb.text = "";
         yield return new WaitForSeconds(0.2f);
 
         countLb.text = "1";
         SoundMgr.Instance.StartSound(5, 1f);
         yield return new WaitForSeconds(0.8f);
-        countLb.text = "".ToString();
+        countLb.text = "";
         yield return new WaitForSeconds(0.2f);
 
 
@@ -1196,19 +1196,19 @@ public class gameMgr : MonoBehaviour
         countLb.text = "3";
         SoundMgr.Instance.StartSound(5, 1f);
         yield return new WaitForSeconds(0.8f);
-        countLb.text = "".ToString();
+        countLb.text = "";
         yield return new WaitForSeconds(0.2f);
 
         countLb.text = "2";
         SoundMgr.Instance.StartSound(5, 1f);
         yield return new WaitForSeconds(0.8f);
-        countLb.text = "".ToString();
+        countLb.text = "";
         yield return new WaitForSeconds(0.2f);
 
         countLb.text = "1";
         SoundMgr.Instance.StartSound(5, 1f);
         yield return new WaitForSeconds(0.8f);
-        countLb.text = "".ToString();
+        countLb.text = "";
         yield return new WaitForSeconds(0.2f);
 
 
