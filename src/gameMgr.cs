@@ -433,9 +433,9 @@ public class gameMgr : MonoBehaviour
     void MiddleOfGameWriteInitialData()
     {
         string str = goldLb.text;
-        string tttNum = System.Text.RegularExpressions.Regex.Replace(str, @"\D", string.Empty);
+        string goldDigits = System.Text.RegularExpressions.Regex.Replace(str, @"\D", string.Empty);
         int scoStart = Convert.ToInt32(System.Text.RegularExpressions.Regex.Replace(scoreLb.text, @"\D", string.Empty));
-        int sumStart = Convert.ToInt32(tttNum); 
+        int sumStart = Convert.ToInt32(goldDigits); 
         StartCoroutine(MiddleAnimationText(scoStart, score, scoreLb));
         goldLb.text = string.Format("{0:n0}", Data.playerData.Gold);
     }
@@ -470,8 +470,8 @@ public class gameMgr : MonoBehaviour
     {
 
         string str = goldLb.text;
-        string tttNum = System.Text.RegularExpressions.Regex.Replace(str, @"\D", string.Empty);
-        int sumStart = Convert.ToInt32(tttNum);
+        string goldDigits = System.Text.RegularExpressions.Regex.Replace(str, @"\D", string.Empty);
+        int sumStart = Convert.ToInt32(goldDigits);
 
         if (score > 0)
         {
@@ -735,13 +735,13 @@ public class gameMgr : MonoBehaviour
     /// Criminals take the first slots of the shuffled posList and bystanders take the slots right
     /// after them, so no two targets share a slot.
     /// </summary>
-    void SpawnEnemy(int len)
+    void SpawnEnemy(int stageIndex)
     {
-        int randCount = stageHumanNum[len] + stageEnemyNum[len];
+        int randCount = stageHumanNum[stageIndex] + stageEnemyNum[stageIndex];
 
         GetPosNumber(randCount);
 
-        for (int i = 0; i < stageEnemyNum[len]; i++)
+        for (int i = 0; i < stageEnemyNum[stageIndex]; i++)
         {
             int num = posList[i];
             spineChar temp;
@@ -772,7 +772,7 @@ public class gameMgr : MonoBehaviour
             str.Remove(0, str.Length);
 
         }
-        for (int i = stageEnemyNum[len]; i < randCount; i++)
+        for (int i = stageEnemyNum[stageIndex]; i < randCount; i++)
         {
             int num = posList[i];
             spineHuman temp;
